@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class PayAD : MonoBehaviour {
+    public bollMove bollmove;
+    public bollMatrielChange bollMatrielChange;
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+   
+  public void GiftBuyfirst()
+    {
+        AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+        javaObj.Call<string>("buy",1); 
+    }
+
+    public void GiftBuysecond()
+    {
+        AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+        javaObj.Call<string>("buy", 2);
+    }
+    public void GameRelife()
+    {
+        AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+        javaObj.Call<string>("buy", 0);
+    }
+    public void buyballsuccess(string s)
+    {
+        if (s.Equals("fh"))
+        {       
+            bollmove.GameRelife();          
+        }
+        if (s=="szpf")
+        {
+            bollMatrielChange.GiftFirstBuyConfirm();
+        }
+        if (s.Equals("lzpf"))
+        {
+            bollMatrielChange.GiftSecondConfirm();
+        }
+    }
+}
