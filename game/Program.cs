@@ -63,7 +63,7 @@ public static class Program {
 			} else {
 				Console.WriteLine("unknown command: " + line);
 			}
-		} catch (FormatException) {
+		} catch (Exception e) when (e is FormatException || e is OverflowException) {
 			Console.WriteLine("unknown command: " + line);
 		} finally {
 			Input.horizontal = 0;
@@ -76,7 +76,7 @@ public static class Program {
 	// its event would.
 	static void Toggle(int k) {
 		bollMatrielChange shop = Object.FindObjectOfType<bollMatrielChange>();
-		if (k < 0 || k >= shop.bollImage.Length) {
+		if (shop == null || k < 0 || k >= shop.bollImage.Length) {
 			Console.WriteLine("there is no skin toggle " + k);
 		} else if (!shop.bollImage[k].GetComponent<Toggle>().enabled) {
 			Console.WriteLine("skin " + k + " is locked");

@@ -45,7 +45,7 @@ namespace UnityEngine {
 			}
 			foreach (MonoBehaviour b in Behaviours()) if (b.Runs) Call(b, "Update");
 			List<(Object o, float t)> waiting = new List<(Object, float)>();
-			foreach ((Object o, float t) in destroys.ToArray()) {
+			foreach ((Object o, float t) in destroys) {
 				if (t - dt > 0) waiting.Add((o, t - dt));
 				else o.Kill();
 			}
