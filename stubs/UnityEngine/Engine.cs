@@ -39,7 +39,7 @@ namespace UnityEngine {
 			float dt = Time.deltaTime;
 			if (dt > 0) {
 				foreach (MonoBehaviour b in Behaviours()) if (b.Runs) Call(b, "FixedUpdate");
-				List<Component> live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
+				List<Component> live = Live().ToList();
 				List<Collider> colliders = live.OfType<Collider>().Where(c => c.enabled).ToList();
 				foreach (Rigidbody r in live.OfType<Rigidbody>()) if (!r.destroyed) r.Step(dt, colliders);
 			}
@@ -58,6 +58,9 @@ namespace UnityEngine {
 			}
 			return false;
 		}
+
+		// The components of the active objects.
+		internal static IEnumerable<Component> Live() { return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components); }
 
 		static List<MonoBehaviour> Behaviours() { return objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList(); }
 

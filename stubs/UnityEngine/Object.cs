@@ -38,11 +38,11 @@ namespace UnityEngine {
 		internal virtual void Kill() { destroyed = true; }
 
 		public static Object FindObjectOfType(Type type) {
-			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+			return Engine.Live().FirstOrDefault(type.IsInstanceOfType);
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object {
-			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
+			return Engine.Live().OfType<T>().ToArray();
 		}
 	}
 
