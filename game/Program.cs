@@ -96,10 +96,9 @@ public static class Program {
 			.Select(t => t.name + " \"" + t.text + "\"").Concat(Object.FindObjectsOfType<TextMesh>().Select(t => "\"" + t.text + "\" over the ball")));
 		s += "\nsliders: " + string.Join(", ", Object.FindObjectsOfType<Slider>().Select(t => t.name + " " + t.value.ToString("0.00")));
 		bollMove b = Object.FindObjectOfType<bollMove>();
-		laycreat l = Object.FindObjectOfType(typeof(laycreat)) as laycreat ?? Object.FindObjectOfType<wuxian>().laycreat;
 		s += "\nball: height " + b.boll.transform.position.y.ToString("0.00") + ", score " + b.score + ", bounces " + b.bollAudio.plays
 			+ ", sound volume " + b.bollAudio.volume + ", skin " + string.Join(" ", b.boll.GetComponentsInChildren<Transform>().Where(t => t.tag == "boll").Select(t => t.name))
-			+ " coloured " + GameObject.Find("tuowei").GetComponent<ParticleSystem>().main.startColor + "; tower speed " + l.anglarSpeed;
+			+ " coloured " + GameObject.Find("tuowei").GetComponent<ParticleSystem>().main.startColor + "; tower speed " + b.laycreat.anglarSpeed;
 		s += "\n" + Ring(b.boll.transform.position);
 		bollMatrielChange shop = Object.FindObjectOfType<bollMatrielChange>();
 		if (shop.bollChange.activeInHierarchy) {
