@@ -174,7 +174,7 @@ public class laycreat : MonoBehaviour {
     }
 
     public void LayFatherTest() {
-        for (int i = 0; i < layfatherList.Count - 1; i++) {
+        for (int i = layfatherList.Count - 1; i >= 0; i--) {
             if (layfatherList[i] == null) {
                 layfatherList.RemoveAt(i);
             }

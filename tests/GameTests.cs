@@ -105,6 +105,10 @@ public class GameTests {
 			// Harder after four batches: layers with a yellow tile and fewer gaps.
 			Assert.Equal(batch < 4 ? "layfather(Clone)" : "layfather2(Clone)", last.name);
 		}
+		// Two neighbours and the newest layer gone in one frame leave no empty entry behind.
+		Object.Destroy(tower.layfatherList[0]); Object.Destroy(tower.layfatherList[1]); Object.Destroy(tower.layfatherList.Last());
+		Run(0.04f);
+		Assert.All(tower.layfatherList, o => Assert.True(o != null));
 	}
 
 	[Fact]
