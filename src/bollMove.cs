@@ -115,8 +115,7 @@ public class bollMove : MonoBehaviour {
 		
 		if(	coll.gameObject.tag == "cube"||coll.gameObject.tag == "cube3" ||coll.gameObject.tag == "cube4") {
 			//改变小球生成水滴特效的位置
-			Vector3 newboll=new Vector3();
-			newboll=new Vector3(boll.transform.position.x,coll.gameObject.transform.position.y+0.35f,boll.transform.position.z);
+			Vector3 newboll=new Vector3(boll.transform.position.x,coll.gameObject.transform.position.y+0.35f,boll.transform.position.z);
 			//生成水滴随机色彩
 			int shuiziint=UnityEngine.Random.Range(0,3);
 			canAdd = true;
@@ -151,7 +150,7 @@ public class bollMove : MonoBehaviour {
 		}
 
 		//检测接到方块为红色时游戏失败，显示复活界面
-		if((((MeshRenderer)coll.gameObject.GetComponent("MeshRenderer")).material).name=="red (Instance)"||(((MeshRenderer)coll.gameObject.GetComponent("MeshRenderer")).material).name=="red"){
+		if(coll.gameObject.GetComponent<MeshRenderer>().material.name=="red (Instance)"||coll.gameObject.GetComponent<MeshRenderer>().material.name=="red"){
 
 			relifetime=0f;
 			
@@ -187,11 +186,11 @@ public class bollMove : MonoBehaviour {
 				if(child.transform.position.y>bollTrans.position.y){
 					foreach (Transform child1 in child.transform)
 					{
-						if(((MeshRenderer)child1.gameObject.GetComponent("MeshRenderer")).material.name=="green (Instance)"){
+						if(child1.gameObject.GetComponent<MeshRenderer>().material.name=="green (Instance)"){
 							scorecanadd=false;
 						}
 						child1.gameObject.GetComponent<Collider>().enabled=false;
-						((MeshRenderer)child1.gameObject.GetComponent("MeshRenderer")).material =Resources.Load<Material>("green");
+						child1.gameObject.GetComponent<MeshRenderer>().material =Resources.Load<Material>("green");
 						if(!child1.gameObject.GetComponent<Rigidbody>()){
 							child1.gameObject.AddComponent<Rigidbody>();
 						}
@@ -227,8 +226,7 @@ public class bollMove : MonoBehaviour {
 				score2.GetComponent<Text> ().text = score + "";
 				score3.GetComponent<Text> ().text = score + "";
 			}else{
-				int scoreold11= PlayerPrefs.GetInt("maxscore");
-				maxscore1.GetComponent<Text>().text=scoreold11+"";
+				maxscore1.GetComponent<Text>().text=scoreold+"";
 				score2.GetComponent<Text>().text=score+"";
 				score3.GetComponent<Text>().text=score+"";
 			}

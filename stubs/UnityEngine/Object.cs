@@ -95,7 +95,6 @@ namespace UnityEngine {
 		public void SetActive(bool value) { activeSelf = value; }
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T AddComponent<T>() where T : Component, new() { T c = new T(); Attach(c); return c; }
 		// The object itself and all its descendants.
 		public T[] GetComponentsInChildren<T>() {
