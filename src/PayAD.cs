@@ -15,21 +15,21 @@ public class PayAD : MonoBehaviour {
    
   public void GiftBuyfirst()
     {
-        AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject javaObj = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         javaObj.Call<string>("buy",1); 
     }
 
     public void GiftBuysecond()
     {
-        AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject javaObj = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         javaObj.Call<string>("buy", 2);
     }
     public void GameRelife()
     {
-        AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject javaObj = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         javaObj.Call<string>("buy", 0);
     }
     public void buyballsuccess(string s)

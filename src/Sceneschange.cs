@@ -36,8 +36,8 @@ public class Sceneschange : MonoBehaviour {
         {
             if (!gamecanpause)
             {
-                AndroidJavaClass lordaRel = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject javaObj = lordaRel.GetStatic<AndroidJavaObject>("currentActivity");
+                AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject javaObj = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                 javaObj.Call<string>("exits");
             }
             else if (gamecanpause)

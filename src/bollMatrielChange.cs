@@ -80,9 +80,9 @@ public class bollMatrielChange : MonoBehaviour {
 		// Unlocked count is level+1 score skins plus gift skins out of 20, e.g. level 2 with both
 		// gifts gives 2+7+1 = 10, so the bar is 10/20*90 = 45 wide.
 		int collectnum2 = level+giftbuynum2+1;
-		float num6=(float)collectnum2/(float)20;
+		float collectrate=(float)collectnum2/(float)20;
 		RectTransform rt = collectnum.GetComponent<RectTransform> ();
-		rt.sizeDelta=new Vector2(num6*90f,10f);
+		rt.sizeDelta=new Vector2(collectrate*90f,10f);
 		collcttext.GetComponent<Text> ().text = ""+collectnum2+"/"+20;
 		
 		
@@ -152,9 +152,9 @@ public class bollMatrielChange : MonoBehaviour {
 		}
 		// Old ball skins are removed before a new child is attached, so only one skin sits under
 		// the ball.
-		GameObject[] villagers = GameObject.FindGameObjectsWithTag("boll");
-		foreach(GameObject villager in villagers){
-			Destroy(villager);
+		GameObject[] bollSkins = GameObject.FindGameObjectsWithTag("boll");
+		foreach(GameObject bollSkin in bollSkins){
+			Destroy(bollSkin);
 		}
 		bollMove.BollChildrenprefabChange ();
 
@@ -171,9 +171,9 @@ public class bollMatrielChange : MonoBehaviour {
 		// PifuShouJi recomputes the full count on the next open.
 		int collectnum2 = level+5;
 		collcttext.GetComponent<Text> ().text = ""+collectnum2+"/"+20;
-		float num6=(float)collectnum2/(float)20;
+		float collectrate=(float)collectnum2/(float)20;
 		RectTransform rt = collectnum.GetComponent<RectTransform> ();
-		rt.sizeDelta=new Vector2(num6*90f,10f);
+		rt.sizeDelta=new Vector2(collectrate*90f,10f);
 		BollImageCanChoose (13, 16);
 		qiandaoMusic.Play();
 	}
@@ -190,9 +190,9 @@ public class bollMatrielChange : MonoBehaviour {
 		// gift.
 		int collectnum2 = level+4;
 		collcttext.GetComponent<Text> ().text = ""+collectnum2+"/"+20;
-		float num6=(float)collectnum2/(float)20;
+		float collectrate=(float)collectnum2/(float)20;
 		RectTransform rt = collectnum.GetComponent<RectTransform> ();
-		rt.sizeDelta=new Vector2(num6*90f,10f);
+		rt.sizeDelta=new Vector2(collectrate*90f,10f);
 		BollImageCanChoose (17, 19);
 		qiandaoMusic.Play();
 	}

@@ -7,13 +7,13 @@ public class bollMove : MonoBehaviour {
 	public GameObject gaizi;
 	public Transform camera;
 	public laycreat laycreat;
-	private float bollHight;
-	private float gaiziHight;
+	private float bollHeight;
+	private float gaiziHeight;
 	private Transform bollTrans;
 	private Transform gaiziTrans;
 	private Vector3 offset;
-    private Vector3 A = new Vector3(0f, 0f, 0f);
-    private Vector3 B = new Vector3(6f, 6f, 6f);
+    private Vector3 cameraPosition = new Vector3(0f, 0f, 0f);
+    private Vector3 cameraTarget = new Vector3(6f, 6f, 6f);
 	private bool move;
 	private bool canAdd=true;
 	private bool failer=true;
@@ -42,7 +42,7 @@ public class bollMove : MonoBehaviour {
 	private float addtime;
 	private string[] bollprefabname={"红球","黄球","蓝球","绿球","绿网球","台球6号","足球","台球8号","台球9号","棒球","黄色篮球",
 		"紫色篮球","紫网球","高尔夫","橄榄球","红荧光球","绿荧光球","仙人掌","西瓜","岩浆"};
-	private Color[] effctColor ={new Color(179/255f,67/255f,106/255f),new Color(196/255f,166/255f,72/255f),new Color(45/255f,194/255f,203/255f),
+	private Color[] effectColor ={new Color(179/255f,67/255f,106/255f),new Color(196/255f,166/255f,72/255f),new Color(45/255f,194/255f,203/255f),
 		new Color(28/255f,156/255f,49/255f),new Color(93/255f,168/255f,68/255f),new Color(62/255f,153/255f,78/255f),new Color(0.65f,0.65f,0.65f),
 		new Color(49/255f,48/255f,48/255f),new Color(147/255f,124/255f,23/255f),new Color(163/255f,162/255f,155/255f),new Color(166/255f,119/255f,71/255f),
 		new Color(123/255f,87/255f,133/255f),new Color(146/255f,51/255f,149/255f),new Color(162/255f,161/255f,159/255f),new Color(126/255f,95/255f,55/255f),
@@ -73,15 +73,15 @@ public class bollMove : MonoBehaviour {
 
 	void Update () {
 		scoretext.text = score+"";
-		bollHight = bollTrans.position.y;
-		gaiziHight = gaiziTrans.position.y;
+		bollHeight = bollTrans.position.y;
+		gaiziHeight = gaiziTrans.position.y;
 		// Once the ball is more than one layer height below the cap, the layers above fall away
 		// and the cap moves down one layer.
-		if (gaiziHight-bollHight > Mathf.Abs(this.laycreat.heigh)) {
+		if (gaiziHeight-bollHeight > Mathf.Abs(this.laycreat.heigh)) {
 			//显示特效
 			CubeFly ();
 			gaiziTrans.position += new Vector3 (0, this.laycreat.heigh, 0);
-			A = camera.transform.position;
+			cameraPosition = camera.transform.position;
 			move = true;
 			//生成连击提示
 			GameObject effectgood=Instantiate (addone,boll.transform.position,addone.transform.rotation);
@@ -91,13 +91,13 @@ public class bollMove : MonoBehaviour {
 			effectgood.transform.parent=gaizi.transform;
 			Destroy (effectgood,0.8f);
 		}
-		B = gaiziTrans.position + offset;
+		cameraTarget = gaiziTrans.position + offset;
 		if (move) {
-			camera.transform.position = Vector3.Lerp (camera.transform.position, B, Time.deltaTime*4f);
-			A = camera.transform.position;
-			// Lerp only approaches B, so this exact match may not happen; the next layer drop
+			camera.transform.position = Vector3.Lerp (camera.transform.position, cameraTarget, Time.deltaTime*4f);
+			cameraPosition = camera.transform.position;
+			// Lerp only approaches cameraTarget, so this exact match may not happen; the next layer drop
 			// simply retargets.
-			if (camera.transform.position == B) {
+			if (camera.transform.position == cameraTarget) {
 				move=false;
 			}
 		}
@@ -243,17 +243,17 @@ public class bollMove : MonoBehaviour {
 		bollChildren.transform.localPosition = new Vector3(0f,0f,0f);
 		bollChildren.transform.localScale *= boll.transform.localScale.x;
 		var TuoweiParticleSystemColor = GameObject.Find ("tuowei").GetComponent<ParticleSystem>().main;
-		TuoweiParticleSystemColor.startColor = effctColor[currentbollnum];
+		TuoweiParticleSystemColor.startColor = effectColor[currentbollnum];
 		var BaozhaParticleSystemColor = GameObject.Find ("baozha").GetComponent<ParticleSystem>().main;
-		BaozhaParticleSystemColor.startColor = effctColor[currentbollnum];
+		BaozhaParticleSystemColor.startColor = effectColor[currentbollnum];
 		foreach (GameObject shuiziobj in shuiziArray)
 		{
 			
 			// Sets the shared material, so every splash built from these prefabs takes the skin
 			// colour.
-			shuiziobj.GetComponent<MeshRenderer>().sharedMaterial.SetColor ("_Color", effctColor[currentbollnum]);
+			shuiziobj.GetComponent<MeshRenderer>().sharedMaterial.SetColor ("_Color", effectColor[currentbollnum]);
 		}
-		skybox.SetColor ("_Tint", effctColor[currentbollnum]);
+		skybox.SetColor ("_Tint", effectColor[currentbollnum]);
 
 	}
 	//点击不要复活按钮，结束当局游戏

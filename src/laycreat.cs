@@ -183,9 +183,9 @@ public class laycreat : MonoBehaviour {
 
     public void ZhuZiZhuan() {
 
-        float f2 = Input.GetAxis("Horizontal");//函数中除杂的方法,主方向为Horizontal,辅助方向为Vertical;返回值是-1到1
-        GameObject.Find("zhuzi").transform.Rotate(Vector3.up * f2 * anglarSpeed * 1.1f);
-        if (f2 != 0 && anglarSpeed != 0) {
+        float horizontal = Input.GetAxis("Horizontal");//函数中除杂的方法,主方向为Horizontal,辅助方向为Vertical;返回值是-1到1
+        GameObject.Find("zhuzi").transform.Rotate(Vector3.up * horizontal * anglarSpeed * 1.1f);
+        if (horizontal != 0 && anglarSpeed != 0) {
             jiaoxue.SetActive(false);
         }
 

@@ -32,7 +32,7 @@ public class wuxian : MonoBehaviour {
     public RectTransform levelstext;
     private float levelTime;
     private bool levelcanmove;
-    private Vector3 levelfirstvecetor;
+    private Vector3 levelfirstvector;
     // Use this for initialization
     void Start() {
         bollfirstposition = new Vector3(0.8f, -0.28f-laycreat.heigh, -0.9f);
@@ -41,7 +41,7 @@ public class wuxian : MonoBehaviour {
         levelUI.SetActive(true);
         levelfirsttext.text = 1 + "";
         levelsecondtext.text = 2 + "";
-        levelfirstvecetor = levelstext.position;
+        levelfirstvector = levelstext.position;
 
         bollMove.CubeFly();
         bollMove.zhuzirotationy = 20;
@@ -63,7 +63,7 @@ public class wuxian : MonoBehaviour {
             levelstext.anchoredPosition3D = Vector3.Lerp(levelstext.anchoredPosition3D, new Vector3(0, 0, 0),3*Time.deltaTime);
             if (levelTime > 2) { levelstext.anchoredPosition3D = Vector3.Lerp(levelstext.anchoredPosition3D, new Vector3(-1800, 0, 0), 3 * Time.deltaTime); }
             while (levelstext.anchoredPosition3D.x < -900) { levelcanmove = false;
-                levelstext.position = levelfirstvecetor;
+                levelstext.position = levelfirstvector;
             }
         }
 
