@@ -80,7 +80,7 @@ public class bollMatrielChange : MonoBehaviour {
 		// Unlocked count is level+1 score skins plus gift skins out of 20, e.g. level 2 with both
 		// gifts gives 2+7+1 = 10, so the bar is 10/20*90 = 45 wide.
 		int collectnum2 = level+giftbuynum2+1;
-		float collectrate=(float)collectnum2/(float)20;
+		float collectrate=collectnum2/20f;
 		RectTransform rt = collectnum.GetComponent<RectTransform> ();
 		rt.sizeDelta=new Vector2(collectrate*90f,10f);
 		collcttext.GetComponent<Text> ().text = ""+collectnum2+"/"+20;
@@ -171,7 +171,7 @@ public class bollMatrielChange : MonoBehaviour {
 		// PifuShouJi recomputes the full count on the next open.
 		int collectnum2 = level+5;
 		collcttext.GetComponent<Text> ().text = ""+collectnum2+"/"+20;
-		float collectrate=(float)collectnum2/(float)20;
+		float collectrate=collectnum2/20f;
 		RectTransform rt = collectnum.GetComponent<RectTransform> ();
 		rt.sizeDelta=new Vector2(collectrate*90f,10f);
 		BollImageCanChoose (13, 16);
@@ -190,7 +190,7 @@ public class bollMatrielChange : MonoBehaviour {
 		// gift.
 		int collectnum2 = level+4;
 		collcttext.GetComponent<Text> ().text = ""+collectnum2+"/"+20;
-		float collectrate=(float)collectnum2/(float)20;
+		float collectrate=collectnum2/20f;
 		RectTransform rt = collectnum.GetComponent<RectTransform> ();
 		rt.sizeDelta=new Vector2(collectrate*90f,10f);
 		BollImageCanChoose (17, 19);

@@ -27,8 +27,7 @@ public class laycreat : MonoBehaviour {
         LayFatherTest();
 
         //实时创造层;
-        int a = layfatherList.Count;
-        if (a < 15) {
+        if (layfatherList.Count < 15) {
             if (laycreatnum <= 3) {
                 CreateLayReapeat(); laycreatnum++;
             }

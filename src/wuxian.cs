@@ -184,7 +184,7 @@ public class wuxian : MonoBehaviour {
         {
             if (item.gameObject.tag == "lay")
             {
-                Destroy(item.gameObject); ;//可以销毁物体;所以可以与setActtive(false)转换了
+                Destroy(item.gameObject);//可以销毁物体;所以可以与setActtive(false)转换了
             }
 
         }

@@ -1,4 +1,4 @@
-// The jobs of the game, each run from the start as the program joins the scenes, the scripts and the engine
+// What the game does, each part run from the start as the program joins the scenes, the scripts and the engine
 // stand-in, then the rules that they rest on. The engine's state is static, so the tests run one at a time.
 using System;
 using System.Globalization;
