@@ -43,10 +43,10 @@ public class laycreat : MonoBehaviour {
 
     public void CreatLayFirst() {
         for (int i = 1; i < 6; i++) {//这个循环执行的次数跟创造的层的个数一样;
-            GameObject oG = GameObject.Find("zhuzi");//放背景的类;将创建的放在背景类的父类里;
+            GameObject zhuziObject = GameObject.Find("zhuzi");//放背景的类;将创建的放在背景类的父类里;
             GameObject layOfFather = Instantiate(layfather);
             layOfFather.transform.position = new Vector3(0, i * heigh, 0);//柱子父亲位置改变;
-            layOfFather.transform.parent = oG.transform;//将父类放在背景类的子类里;
+            layOfFather.transform.parent = zhuziObject.transform;//将父类放在背景类的子类里;
 
             //list是一个可以存储列表的类;
             List<Transform> transList = new List<Transform>();//这个transList是小物体的所有transform(八个);
@@ -67,13 +67,13 @@ public class laycreat : MonoBehaviour {
     public void CreateLaySecond() {//创建第二个方法;
         //小物体的大小与圆周的个数和有关;圆周*个数/小物体的长=个数;(2 pi x @;)
         for (int i = 0; i < 14; i++) {
-            GameObject oG = GameObject.Find("zhuzi");
+            GameObject zhuziObject = GameObject.Find("zhuzi");
             GameObject laySecond = Instantiate(layfather);
             laySecond.transform.position = new Vector3(0, (i + 6) * heigh, 0);
 
             int angle = Random.Range(0, 5);
             laySecond.transform.Rotate(new Vector3(0, 30 * (angle), 0));//旋转各式范围取值0-5吗?
-            laySecond.transform.parent = oG.transform;
+            laySecond.transform.parent = zhuziObject.transform;
             //list是一个可以存储列表的类;
             List<Transform> transList = new List<Transform>();//这个transList是小物体的所有transform(八个);
             foreach (Transform item in laySecond.transform) {//遍历父类的所有子类(小物体,小方块);
@@ -99,13 +99,13 @@ public class laycreat : MonoBehaviour {
     public void CreateLayReapeat() {
         //小物体的大小与圆周的个数和有关;圆周*个数/小物体的长=个数;(2 pi x @;)
         for (int i = 0; i < 10; i++) {
-            GameObject oG = GameObject.Find("zhuzi");
+            GameObject zhuziObject = GameObject.Find("zhuzi");
             GameObject laySecond = Instantiate(layfather);
             laySecond.transform.position = new Vector3(0, (i + 20 + laycreatnum * 10) * heigh, 0);
 
             int angle = Random.Range(0, 5);
             laySecond.transform.Rotate(new Vector3(0, 30 * (angle), 0));//旋转各式范围取值0-5吗?
-            laySecond.transform.parent = oG.transform;
+            laySecond.transform.parent = zhuziObject.transform;
             //list是一个可以存储列表的类;
             List<Transform> transList = new List<Transform>();//这个transList是小物体的所有transform(八个);
             foreach (Transform item in laySecond.transform) {//遍历父类的所有子类(小物体,小方块);
@@ -134,12 +134,12 @@ public class laycreat : MonoBehaviour {
     public void CreateLayReapeat2() {
         //小物体的大小与圆周的个数和有关;圆周*个数/小物体的长=个数;(2 pi x @;)
         for (int i = 0; i < 10; i++) {
-            GameObject oG = GameObject.Find("zhuzi");
+            GameObject zhuziObject = GameObject.Find("zhuzi");
             GameObject laySecond = Instantiate(layfather2);
             laySecond.transform.position = new Vector3(0, (i + 20 + laycreatnum * 10) * heigh, 0);
             int angle = Random.Range(0, 5);
             laySecond.transform.Rotate(new Vector3(0, 30 * (angle), 0));//旋转各式范围取值0-5吗?
-            laySecond.transform.parent = oG.transform;
+            laySecond.transform.parent = zhuziObject.transform;
             //list是一个可以存储列表的类;
             List<Transform> transList = new List<Transform>();//这个transList是小物体的所有transform(八个);
             foreach (Transform item in laySecond.transform) {//遍历父类的所有子类(小物体,小方块);

@@ -102,13 +102,13 @@ public class wuxian : MonoBehaviour {
     public void CreateLayReapeat(int levels) {
         //小物体的大小与圆周的个数和有关;圆周*个数/小物体的长=个数;(2 pi x @;)
         for (int i = 0; i < (levels - 1)*10; i++) {
-            GameObject oG = GameObject.Find("zhuzi");
+            GameObject zhuziObject = GameObject.Find("zhuzi");
             GameObject laySecond = Instantiate(layfather);
             laySecond.transform.position = new Vector3(0, (i + 20) * heigh, 0);
 
             int angle = Random.Range(0, 5);
             laySecond.transform.Rotate(new Vector3(0, 30 * (angle), 0));//旋转各式范围取值0-5吗?
-            laySecond.transform.parent = oG.transform;
+            laySecond.transform.parent = zhuziObject.transform;
             //list是一个可以存储列表的类;
             List<Transform> transList = new List<Transform>();//这个transList是小物体的所有transform(八个);
             foreach (Transform item in laySecond.transform) {//遍历父类的所有子类(小物体,小方块);
@@ -136,12 +136,12 @@ public class wuxian : MonoBehaviour {
     public void CreateLayReapeat2(int levels) {
         //小物体的大小与圆周的个数和有关;圆周*个数/小物体的长=个数;(2 pi x @;)
         for (int i = 0; i < 10*(levels - 1); i++) {
-            GameObject oG = GameObject.Find("zhuzi");
+            GameObject zhuziObject = GameObject.Find("zhuzi");
             GameObject laySecond = Instantiate(layfather2);
             laySecond.transform.position = new Vector3(0, (i + 30) * heigh, 0);
             int angle = Random.Range(0, 5);
             laySecond.transform.Rotate(new Vector3(0, 30 * (angle), 0));//旋转各式范围取值0-5吗?
-            laySecond.transform.parent = oG.transform;
+            laySecond.transform.parent = zhuziObject.transform;
             //list是一个可以存储列表的类;
             List<Transform> transList = new List<Transform>();//这个transList是小物体的所有transform(八个);
             foreach (Transform item in laySecond.transform) {//遍历父类的所有子类(小物体,小方块);
@@ -200,11 +200,11 @@ public class wuxian : MonoBehaviour {
 
     public void CreatLayFinal(int i)
     {
-        GameObject oG = GameObject.Find("zhuzi");
+        GameObject zhuziObject = GameObject.Find("zhuzi");
         GameObject laysec = Instantiate(layfather3);
         laysec.transform.position = new Vector3(0,( i+20)*heigh, 0);
         laycreat.layfatherList.Add(laysec);
-        laysec.transform.parent = oG.transform;
+        laysec.transform.parent = zhuziObject.transform;
     }
 
 }
